@@ -68,7 +68,8 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get; internal set; } = true;
-        public Transform transform => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : node;
+        public Transform transform => alive.node;
+        internal GameObject alive => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : this;
         internal Transform node => (Transform)components[0];
         public bool activeInHierarchy => activeSelf && (node.parent is null || node.parent.go.activeInHierarchy);
 
@@ -114,9 +115,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            if (!destroyed)
-                foreach (var c in components.ToList())
-                    Engine.Call(c, methodName, value);
+            foreach (var c in alive.components.ToList())
+                Engine.Call(c, methodName, value);
         }
 
         public void SendMessageUpwards(string methodName, object value = null)
@@ -130,7 +130,7 @@ namespace UnityEngine
     {
         internal GameObject go;
 
-        public GameObject gameObject => go.destroyed ? throw new MissingReferenceException(name + " has been destroyed") : go;
+        public GameObject gameObject => go.alive;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();

@@ -81,8 +81,9 @@ namespace UnityEngine
         {
             bool trigger = a.isTrigger || b.isTrigger;
             string methodName = "On" + (trigger ? "Trigger" : "Collision") + phase + "2D";
-            a.go.SendMessage(methodName, trigger ? b : new Collision2D { gameObject = b.go });
-            b.go.SendMessage(methodName, trigger ? a : new Collision2D { gameObject = a.go });
+            foreach (var (self, other) in new[] { (a, b), (b, a) })
+                if (!self.destroyed)
+                    self.go.SendMessage(methodName, trigger ? other : new Collision2D { gameObject = other.go });
         }
     }
 }
