@@ -67,9 +67,10 @@ public class Stats : MonoBehaviour
 
     void Update()
     {
-        // Recomputed every frame from baseHp and bonusHp, replacing the time-scaled maximum set in
-        // Start.
-        maxHitpoints = baseHp * bonusHp;
+        // The player's maximum is recomputed every frame, so a potion's bonusHp counts at once;
+        // enemies and bosses keep the time-scaled maximum set in Start.
+        if (gameObject.CompareTag("Player"))
+            maxHitpoints = baseHp * bonusHp;
         healthBar.maxValue = maxHitpoints;
         if (currentHitpoints <= 0)
         {
