@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
     public class Scene
     {
         public string name;
-        public int handle;
     }
 
     public static class SceneManager
@@ -28,7 +27,6 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<Scene> loaded = new();
         internal static Scene active, building;
         static readonly Queue<(AsyncOperation, Action)> pending = new();
-        static int handles;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
             LoadSceneAsync(sceneName, mode);
@@ -37,7 +35,7 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
                 loaded.ToList().ForEach(Unload);
-            var scene = building = new Scene { name = sceneName, handle = ++handles };
+            var scene = building = new Scene { name = sceneName };
             loaded.Add(scene);
             active ??= scene;
             builders[sceneName]();

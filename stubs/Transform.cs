@@ -10,7 +10,6 @@ namespace UnityEngine
         internal List<Transform> children = new();
 
         public Transform parent { get; internal set; }
-        public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
 
