@@ -46,7 +46,7 @@ public class ChestController : MonoBehaviour
 	private void OnTriggerStay2D(Collider2D other)
 	{
 		// Strictly more gold than the cost is required; an exactly equal amount does not buy.
-		if ((Input.GetButtonDown("Submit")) && (gameController.GetGold() > goldCost))
+		if ((Input.GetButtonDown("Submit")) && other.CompareTag("Player") && (gameController.GetGold() > goldCost))
         {
             gameController.DecreaseGold(goldCost);
             chestSprite.sprite = emptyChest;

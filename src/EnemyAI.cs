@@ -74,7 +74,8 @@ public class EnemyAI : MonoBehaviour
 
     void FixedUpdate()
     {
-        // These early returns leave rb.velocity as it was last set.
+        // Cleared first, so that the early returns below hold the enemy in place.
+        rb.velocity = Vector2.zero;
         if (path == null || stop || Vector3.Distance(transform.position, target.position) > seekRange)
             return;
         if (currentWaypoint >= path.vectorPath.Count || Vector3.Distance(transform.position, target.position) < keepDistance)

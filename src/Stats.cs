@@ -111,10 +111,10 @@ public class Stats : MonoBehaviour
 
     public void Despawn()
     {
-        // Every despawn reports to the spawner, including the player's, so the spawner's count
-        // assumes only enemies call this.
-        GameObject.FindGameObjectWithTag("EnemySpawner")
-            .SendMessage("ReduceEnemiesAlive");
+        // Only a spawned enemy reports to the spawner, whose count holds the enemies it spawned.
+        if (gameObject.CompareTag("Enemy"))
+            GameObject.FindGameObjectWithTag("EnemySpawner")
+                .SendMessage("ReduceEnemiesAlive");
         Instantiate(deathParticles, transform.position, Quaternion.identity);
         Destroy(gameObject);
     }

@@ -86,7 +86,7 @@ public class EnemyTests
         var far = Play.Spawn(Play.mage, -9, 6);
         Play.Seconds(4);
 
-        Assert.InRange(near.transform.position.x, 2.3f, 3);
+        Assert.InRange(near.transform.position.x, 2.9f, 3);
         Assert.Equal(-1, (near.GetComponent<EnemyAI>().enemyGFX.rotation * right).x, 3);
         Assert.Equal(new Vector3(-9, 6, 0), far.transform.position);
     }
@@ -191,13 +191,15 @@ public class EnemyTests
     {
         Play.Start();
         Play.Calm();
-        var boss = Play.Spawn(Play.boss, 5, 0);
+        var boss = Play.Spawn(Play.boss, 7.5f, 0);
         var controller = boss.GetComponent<BossController>();
         var stats = boss.GetComponent<Stats>();
         Play.Seconds(3.2f);
         Assert.True(boss.GetComponentInChildren<Animator>().GetBool("attack1"));
         Assert.True(boss.GetComponent<EnemyAI>().stop);
+        float x = boss.transform.position.x;
         Play.Seconds(0.5f);
+        Assert.Equal(x, boss.transform.position.x);
         Assert.True(Play.player.GetComponent<Stats>().GetHP() < 100);
 
         boss.SendMessage("TakeDamage", stats.GetMaxHP() * 0.6f);
