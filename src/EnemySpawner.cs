@@ -43,7 +43,7 @@ public class EnemySpawner : MonoBehaviour
 
     void SpawnEnemy()
     {
-        Vector2 randomPosition = (Vector2)Random.insideUnitCircle * spawnRadius + (Vector2)transform.position;
+        Vector2 randomPosition = Random.insideUnitCircle * spawnRadius + (Vector2)transform.position;
         // A zero-length raycast acts as a point query for the collider under the position.
         RaycastHit2D hit = Physics2D.Raycast(randomPosition, Vector2.zero); 
         if (hit.collider != null && hit.collider.CompareTag("Floor"))
