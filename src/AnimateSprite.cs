@@ -31,9 +31,9 @@ public class AnimateSprite : MonoBehaviour
         // 0.75.
         float offsetY = (1.0f - size.y) - (vIndex + rowNumber) * size.y;
 
-        Vector2 offset2 = new Vector2(offsetX, offsetY);
+        offset = new Vector2(offsetX, offsetY);
 
-        GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset2);
+        GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);
         GetComponent<Renderer>().material.SetTextureScale("_MainTex", size);
     }
 }

@@ -26,7 +26,7 @@ public class BossSummoner : MonoBehaviour
 		// Only the Player tag can summon, and only on the frame Submit is pressed.
 		if (Input.GetButtonDown("Submit") && other.CompareTag("Player"))
         {
-            GameObject go = Instantiate(boss, transform.position, Quaternion.identity);
+            Instantiate(boss, transform.position, Quaternion.identity);
             summonText.gameObject.SetActive(false);
             // Disabling the trigger stops further summons from this summoner.
             GetComponent<Collider2D>().enabled = false;

@@ -33,8 +33,7 @@ public class ChestController : MonoBehaviour
         // Cost grows 1.2 gold per timer unit at spawn; 100 at time 50 becomes 160.
         goldCost = Mathf.RoundToInt(goldCost + (timer.GetTime() * 1.2f));
 
-        string costString = $"{goldCost} gp";
-        costText.text = costString; 
+        costText.text = $"{goldCost} gp";
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -86,8 +86,7 @@ public class EnemyAI : MonoBehaviour
         Vector2 direction = ((Vector2)path.vectorPath[currentWaypoint] - rb.position).normalized;
         // Time.deltaTime here equals the fixed step, so speed 200 at 0.02 moves 4 units per
         // second.
-        Vector2 force = speed * Time.deltaTime * direction;
-        rb.velocity = force;
+        rb.velocity = speed * Time.deltaTime * direction;
         
         float distance = Vector2.Distance(rb.position, path.vectorPath[currentWaypoint]);
         // A waypoint counts as reached within 0.25 units.

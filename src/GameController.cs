@@ -62,11 +62,10 @@ public class GameController : MonoBehaviour
         // prompt stays hidden.
         if (currentUpgrade < upgradeCosts.Length)
         {
-            string upgradeStr = string.Format(
+            upgradeText.SetText(string.Format(
                 "Upgrade sword\nCost: {0} gp",
                 upgradeCosts[currentUpgrade]
-            );
-            upgradeText.SetText(upgradeStr);
+            ));
             if (gold >= upgradeCosts[currentUpgrade])
             {
                 upgradeText.gameObject.SetActive(true);

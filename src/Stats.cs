@@ -121,14 +121,13 @@ public class Stats : MonoBehaviour
 
     public void SpawnGoldAward()
     {
-        string goldText = string.Format("+{0}", goldAward);
         GameObject goldAwardText = Instantiate(
             goldAwardCoin,
             transform.position,
             Quaternion.identity
         );
         goldAwardText.GetComponentInChildren<TextMeshProUGUI>()
-            .text = goldText;
+            .text = string.Format("+{0}", goldAward);
     }
 
     public void IncreaseStats(int statType)
